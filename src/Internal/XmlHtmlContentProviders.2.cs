@@ -21,6 +21,15 @@ namespace QuaneniaSoftware.Internal {
 		private IXmlContext context;
 
 		/// <summary>
+		/// Initializes a new instance of the <see cref="AttributeContentProvider"/> class.
+		/// </summary>
+		/// <param name="highlightingStyleRegistry">An IHighlightingStyleRegistry instance providing color information.</param>
+		/// <param name="context">The <see cref="IXmlContext"/> whose target attribute is described.</param>
+		public AttributeContentProvider(IHighlightingStyleRegistry highlightingStyleRegistry, IXmlContext context) : base(highlightingStyleRegistry, null) {
+			this.context = context;
+		}
+
+		/// <summary>
 		/// Returns the Html content snippet.
 		/// </summary>
 		/// <returns>The Html content snippet.</returns>
@@ -89,6 +98,15 @@ namespace QuaneniaSoftware.Internal {
 		/// <param name="highlightingStyleRegistry">An IHighlightingStyleRegistry instance providing color information.</param>
 		/// <param name="xmlSchemaResolver">An IXmlSchemaResolver instance for doucmentation lookup.</param>
 		public ElementHierarchyContentProvider(IHighlightingStyleRegistry highlightingStyleRegistry, IXmlSchemaResolver xmlSchemaResolver) : base(highlightingStyleRegistry, xmlSchemaResolver) {
+		}
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="ElementHierarchyContentProvider"/> class.
+		/// </summary>
+		/// <param name="highlightingStyleRegistry">An IHighlightingStyleRegistry instance providing color information.</param>
+		/// <param name="context">The <see cref="IXmlContext"/> whose target element is described.</param>
+		public ElementHierarchyContentProvider(IHighlightingStyleRegistry highlightingStyleRegistry, IXmlContext context) : base(highlightingStyleRegistry, null) {
+			this.context = context;
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 namespace QuaneniaSoftware.Internal {
   using QuaneniaSoftware.Text;
+  using QuaneniaSoftware.Text.Languages.Xml;
   using QuaneniaSoftware.Text.Languages.Xml.Ast.Implementation;
   using QuaneniaSoftware.Text.Parsing;
   using QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor.Outlining.Implementation;
@@ -25,6 +26,19 @@ namespace QuaneniaSoftware.Internal {
     static XmlOutliningSource() {
       elementDefinition = new ElementOutliningNodeDefinition();
       elementBodyDefinition = new RootOutliningNodeDefinition();
+    }
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="XmlOutliningSource"/> class.
+    /// </summary>
+    /// <param name="parseData">The <see cref="IXmlParseData"/> whose elements get folds.</param>
+    public XmlOutliningSource(IXmlParseData parseData)
+      : base(parseData.Snapshot) {
+      // The compilation unit's children are the top-level elements
+      if (parseData.Ast != null) {
+        foreach (IAstNode astNode in parseData.Ast.Children)
+          AddElements(astNode, 0);
+      }
     }
 
     /// <summary>

@@ -1,9 +1,13 @@
 using QuaneniaSoftware.Text;
 using QuaneniaSoftware.Text.Implementation;
 using QuaneniaSoftware.Text.Languages.Xml;
+using QuaneniaSoftware.Text.Analysis;
 using QuaneniaSoftware.Text.Lexing;
+using QuaneniaSoftware.Text.Parsing;
+using QuaneniaSoftware.Text.Parsing.LLParser;
 using QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor;
 using QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor.IntelliPrompt;
+using QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor.Outlining;
 using System;
 using System.CodeDom;
 using System.Diagnostics.CodeAnalysis;
@@ -14,6 +18,24 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation
     [SuppressMessage("Microsoft.Design", "CA1001:TypesThatOwnDisposableFieldsShouldBeDisposable")]
     public class XmlSyntaxLanguage : SyntaxLanguage, QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor.IEditorDocumentTextChangeEventSink
     {
+        /// <summary>Initializes a new instance of the <see cref="XmlSyntaxLanguage" /> class.</summary>
+        public XmlSyntaxLanguage()
+            : base("Xml")
+        {
+            XmlClassificationTypeProvider classificationTypeProvider = new XmlClassificationTypeProvider();
+            classificationTypeProvider.RegisterAll();
+
+            this.RegisterService<ILexer>(new XmlLexer(classificationTypeProvider));
+            this.RegisterService<IParser>(new XmlParser(new Grammar("Xml")));
+            this.RegisterService<IOutliner>(new XmlOutliner());
+            this.RegisterService<ICodeBlockFinder>(new XmlCodeBlockFinder());
+            this.RegisterService<IQuickInfoProvider>(new XmlQuickInfoProvider());
+            this.RegisterService<INavigableSymbolProvider>(new XmlNavigableSymbolProvider());
+            this.RegisterService<IIndentProvider>(new XmlIndentProvider());
+            this.RegisterXmlEndTagAutoCompleter(new XmlEndTagAutoCompleter());
+            this.RegisterService<IEditorDocumentTextChangeEventSink>(this);
+        }
+
         /// <summary>Handles notification of the textual content of a datasource changing.</summary>
         /// <param name="editor">The source <see cref="QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor.SyntaxEditor" />.</param>
         /// <param name="e">An <see cref="QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor.EditorSnapshotChangedEventArgs" /> that contains the event data.</param>

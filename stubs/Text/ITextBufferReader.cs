@@ -1,0 +1,21 @@
+// Stand-in for the editor host: the character reader a snapshot gives to a lexer.
+namespace QuaneniaSoftware.Text {
+
+	/// <summary>Reads the characters of a snapshot forward.</summary>
+	public interface ITextBufferReader {
+		/// <summary>The offset of the next character to read; may be set.</summary>
+		int Offset { get; set; }
+		/// <summary>The length of the whole text.</summary>
+		int Length { get; }
+		/// <summary>True when <see cref="Offset"/> is at the end of the text.</summary>
+		bool IsAtEnd { get; }
+		/// <summary>The line and character of <see cref="Offset"/>.</summary>
+		TextPosition Position { get; }
+		/// <summary>The character <paramref name="distance"/> past <see cref="Offset"/>, or '\0' past the end.</summary>
+		char Peek(int distance = 0);
+		/// <summary>Returns the character at <see cref="Offset"/> and moves past it; '\0' at the end.</summary>
+		char Read();
+		/// <summary>Returns the text of a range of the buffer.</summary>
+		string GetSubstring(int offset, int length);
+	}
+}
