@@ -222,10 +222,10 @@ public class XmlIndentProvider : QuaneniaSoftware.UI.WinForms.Controls.SyntaxEdi
 		// The indent is taken from the line where Enter was pressed, before the change.
 		int capturedIndentAmount = e.OldSnapshot.Lines[textChangeOperation.StartPosition.Line].IndentAmount;
 		string newText = QuaneniaSoftware.Text.Utility.StringHelper.GetIndentText(editor.Document.AutoConvertTabsToSpaces, editor.Document.TabSize, capturedIndentAmount);
-		// The suffix goes after the caret: two spaces plus the captured indent, so the closing tag
+		// The suffix goes after the caret: a line break plus the captured indent, so the closing tag
 		// moves to a new line indented like the original while the caret stays on the line
 		// between.
-		editor.ActiveView.InsertSurroundingText(string.Empty, "  " + newText);
+		editor.ActiveView.InsertSurroundingText(string.Empty, "\n" + newText);
 	}
 
 	/// <summary>
