@@ -41,7 +41,7 @@ while ((line = Console.ReadLine()) != null) {
 			break;
 		case "tokens":
 			foreach (var token in snapshot.Tokens)
-				Console.WriteLine($"{token.Id} state {token.LexicalStateId} {token.TextRange} {token.ClassificationType?.Key ?? "-"} '{snapshot.GetSubstring(token.TextRange)}'");
+				Console.WriteLine($"{token.Id} state {token.LexicalStateId} {token.TextRange} {token.ClassificationType?.Key ?? "-"} '{snapshot.GetSubstring(token.TextRange).Replace("\n", "\\n")}'");
 			break;
 		case "styles":
 			foreach (IClassificationType type in new XmlClassificationTypeProvider(view.HighlightingStyleRegistry).RegisterAll())
