@@ -2,10 +2,10 @@
 namespace QuaneniaSoftware.Products {
 
 	/// <summary>The license type of an assembly.</summary>
-	public enum AssemblyLicenseType { Evaluation, Commercial }
+	public enum AssemblyLicenseType { Commercial }
 
 	/// <summary>The platform of an assembly.</summary>
-	public enum AssemblyPlatform { WinForms, Wpf }
+	public enum AssemblyPlatform { WinForms }
 
 	/// <summary>The base of an assembly's product information.</summary>
 	public abstract class AssemblyInfo {
