@@ -35,10 +35,8 @@ namespace QuaneniaSoftware.Internal {
     public XmlOutliningSource(IXmlParseData parseData)
       : base(parseData.Snapshot) {
       // The compilation unit's children are the top-level elements
-      if (parseData.Ast != null) {
-        foreach (IAstNode astNode in parseData.Ast.Children)
-          AddElements(astNode, 0);
-      }
+      foreach (IAstNode astNode in parseData.Ast.Children)
+        AddElements(astNode, 0);
     }
 
     /// <summary>
