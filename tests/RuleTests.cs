@@ -30,8 +30,10 @@ namespace SyntaxEditorXmlAddOn.Tests {
 				Tokens("<a b='1'>&lt;<!-- c --><![CDATA[<x>]]></a>"));
 			// A tag left open at the end leaves the end token inside the tag
 			Assert.Equal("12007/1 12009/2 12000/2", Tokens("<a"));
-			// An unclosed value runs up to the next '<'
-			Assert.Equal("12007/1 12009/2 12006/2 12010/2 12012/2 12014/2 12007/1 12009/2 12008/2 12000/1", Tokens("<a b=\"x <c>"));
+			// An unclosed value runs up to the next '<', which cuts the tag short and so is begun in state 2
+			Assert.Equal("12007/1 12009/2 12006/2 12010/2 12012/2 12014/2 12007/2 12009/2 12008/2 12000/1", Tokens("<a b=\"x <c>"));
+			// Every '<' in content opens a tag, whatever follows it; so does a '</' that cuts a tag short
+			Assert.Equal("12007/1 12006/2 12007/2 12016/2 12015/2 12017/2 12000/1", Tokens("< <</b>"));
 		}
 
 		[Fact]
@@ -57,6 +59,8 @@ namespace SyntaxEditorXmlAddOn.Tests {
 		}
 
 		[Theory]
+		[InlineData("<a></a>", 3, "<", true)]
+		[InlineData("<a>\n\n</a>", 4, "<", true)]
 		[InlineData("<a></a>", 3, "</", true)]
 		[InlineData("<a b=\"\"></a>", 6, "v", true)]
 		[InlineData("<a></a>", 2, " x", true)]

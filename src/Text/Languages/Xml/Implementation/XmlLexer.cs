@@ -41,8 +41,9 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation {
 
 			while (i < text.Length) {
 				char c = text[i];
-				if (state == 1) {
-					if ((c == '<') && OpensConstruct(text, i)) {
+				// Every '<' opens something, as XML text holds no bare '<'; one that cuts a tag short is begun in state 2
+				if ((state == 1) || (c == '<')) {
+					if (c == '<') {
 						char next = (i + 1 < text.Length) ? text[i + 1] : '\0';
 						if (next == '/') {
 							Add(12016, 2);
@@ -57,12 +58,14 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation {
 								Add(12004, LengthThrough(text, i, 9, "]]>"));
 							else
 								Add(12005, LengthThrough(text, i, 2, ">"));
+							state = 1;
 						}
 						else if (next == '?') {
 							if (StartsWith(text, i, "<?xml") && (i + 5 < text.Length) && (char.IsWhiteSpace(text[i + 5]) || (text[i + 5] == '?')))
 								Add(12013, LengthThrough(text, i, 5, "?>"));
 							else
 								Add(12005, LengthThrough(text, i, 2, "?>"));
+							state = 1;
 						}
 						else {
 							Add(12007, 1);
@@ -80,14 +83,11 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation {
 					else {
 						int end = i + 1;
 						while ((end < text.Length) && !char.IsWhiteSpace(text[end])
-							&& !((text[end] == '<') && OpensConstruct(text, end))
+							&& (text[end] != '<')
 							&& !((text[end] == '&') && (EntityLength(text, end) > 0)))
 							end++;
 						Add(12001, end - i);
 					}
-				}
-				else if (c == '<') {
-					state = 1;
 				}
 				else if (char.IsWhiteSpace(c)) {
 					Add(12006, RunLength(text, i, char.IsWhiteSpace));
@@ -125,16 +125,6 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation {
 
 			Add(12000, 0);
 			return tokens;
-		}
-
-		/// <summary>
-		/// Returns whether the <c>&lt;</c> at the index opens a tag, comment or other construct.
-		/// </summary>
-		private static bool OpensConstruct(string text, int index) {
-			if (index + 1 >= text.Length)
-				return true;
-			char next = text[index + 1];
-			return char.IsLetter(next) || (next == '_') || (next == ':') || (next == '/') || (next == '!') || (next == '?');
 		}
 
 		/// <summary>
