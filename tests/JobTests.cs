@@ -66,7 +66,7 @@ namespace SyntaxEditorXmlAddOn.Tests {
 			SyntaxEditor editor = Load("<root><a/></root>");
 			INavigableSymbolSet symbols = Service<INavigableSymbolProvider>(editor).GetSymbols(NavigableRequestContexts.NavigableSymbolSelector, new TextSnapshotOffset(Snapshot(editor), 7), null);
 			Assert.True(symbols.IsPartial);
-			Assert.Equal(new[] { "Element: <b>root", "Element: <b>a" }, symbols.Select(symbol => symbol.ContentProvider.GetContent()));
+			Assert.Equal(new[] { "Element: <b>root</b>", "Element: <b>a</b>" }, symbols.Select(symbol => symbol.ContentProvider.GetContent()));
 		}
 
 		[Fact]

@@ -91,6 +91,15 @@ namespace SyntaxEditorXmlAddOn.Tests {
 			Assert.Equal("<a>", Snapshot(editor).Text);
 		}
 
+		[Fact]
+		public void EndTagAutoCompletion_NothingWithoutTargetElement() {
+			SyntaxEditor editor = Load("<a");
+			editor.Document.Language.UnregisterService<QuaneniaSoftware.Text.Parsing.IParser>();
+			editor.ActiveView.CaretOffset = 2;
+			editor.ActiveView.TypeText(">");
+			Assert.Equal("<a>|", TextWithCaret(editor));
+		}
+
 		[Theory]
 		[InlineData("  <a>\n", 6)]
 		[InlineData("  <a/>\n", 2)]
@@ -141,7 +150,7 @@ namespace SyntaxEditorXmlAddOn.Tests {
 		public void NavigableSymbols_PathSiblingsAndLevels() {
 			SyntaxEditor editor = Load("<r><a><x/></a><b><y/></b></r>");
 			INavigableSymbolSet symbols = Symbols(editor, NavigableRequestContexts.NavigableSymbolSelector, 7, null);
-			Assert.Equal(new[] { "Element: <b>r0", "Element: <b>a1", "Element: <b>x2", "Element: <b>b1" },
+			Assert.Equal(new[] { "Element: <b>r</b>0", "Element: <b>a</b>1", "Element: <b>x</b>2", "Element: <b>b</b>1" },
 				symbols.Select(symbol => symbol.ContentProvider.GetContent() + symbol.HierarchyLevel.ToString()));
 			Assert.Empty(Symbols(editor, NavigableRequestContexts.Other, 7, null));
 		}
@@ -152,7 +161,7 @@ namespace SyntaxEditorXmlAddOn.Tests {
 			INavigableSymbol a = Symbols(editor, NavigableRequestContexts.NavigableSymbolSelector, 20, null).Single(symbol => symbol.SnapshotRange.StartOffset == 3);
 			INavigableSymbolSet members = Symbols(editor, NavigableRequestContexts.NavigableSymbolSelector, 3, a);
 			Assert.False(members.IsPartial);
-			Assert.Equal(new[] { "Element: <b>a0", "Attribute: k1", "Attribute: m1" }, members.Select(symbol => symbol.ContentProvider.GetContent() + symbol.HierarchyLevel.ToString()));
+			Assert.Equal(new[] { "Element: <b>a</b>0", "Attribute: k1", "Attribute: m1" }, members.Select(symbol => symbol.ContentProvider.GetContent() + symbol.HierarchyLevel.ToString()));
 			Assert.Equal(new TextRange(6, 11), members.ElementAt(1).SnapshotRange.TextRange);
 		}
 

@@ -43,11 +43,11 @@ namespace QuaneniaSoftware.Internal {
 			sb.Append("<font color=\"" + HtmlContentProvider.GetKeywordForegroundColor(this.GetStyleRegistry()).ToWebColor() +"\">" + SR.GetString(SRName.IntelliPromptPopupContentAttribute) + "</font> "+HtmlContentProvider.Escape(this.attribute.QualifiedName.Name)+";");
 			
 			// Decorate namespace, if any
-			if ((this.attribute.AttributeSchemaType != null) && (!string.IsNullOrEmpty(this.attribute.AttributeSchemaType.QualifiedName.Namespace)))
-				// Document schema type
+			if (!string.IsNullOrEmpty(this.attribute.QualifiedName.Namespace))
+				// Document namespace
 				sb.Append("<br><font color=\"" + HtmlContentProvider.GetNeutralForegroundColor(this.GetStyleRegistry()).ToWebColor() + "\">")
 					.Append(SR.GetString(SRName.IntelliPromptPopupContentNamespace)).Append("</font>: ")
-					.Append(HtmlContentProvider.Escape(this.attribute.AttributeSchemaType.QualifiedName.Namespace)).Append("</font>");
+					.Append(HtmlContentProvider.Escape(this.attribute.QualifiedName.Namespace)).Append("</font>");
 
 			// Document
 			this.AppendDocumentation(sb, this.attribute);

@@ -111,10 +111,6 @@ public class XmlEndTagAutoCompleter : IXmlEndTagAutoCompleter
 			}
 			return;
 		}
-
-		// Outside an element, a ">" is inserted one character before the caret, just ahead of the
-		// character that was typed.
-		snapshotReader.Snapshot.Document.InsertText(QuaneniaSoftware.Text.TextChangeTypes.AutoComplete, offset - 1, ">", new QuaneniaSoftware.Text.Implementation.TextChangeOptions() { RetainSelection = true });
 	}
 
 	/// <summary>

@@ -291,7 +291,7 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation {
         }
       }
       // The name is escaped before being placed into HTML content.
-      symbol.ContentProvider = new HtmlContentProvider("Element: <b>" + HtmlContentProvider.Escape(name));
+      symbol.ContentProvider = new HtmlContentProvider("Element: <b>" + HtmlContentProvider.Escape(name) + "</b>");
 
       return symbol;
     }
