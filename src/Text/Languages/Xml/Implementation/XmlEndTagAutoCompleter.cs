@@ -109,7 +109,6 @@ public class XmlEndTagAutoCompleter : IXmlEndTagAutoCompleter
 				// it, so typing continues inside the element.
 				snapshotReader.Snapshot.Document.InsertText(QuaneniaSoftware.Text.TextChangeTypes.AutoComplete, offset, "</" + targetElementName + ">", new QuaneniaSoftware.Text.Implementation.TextChangeOptions() { CheckReadOnly = true, RetainSelection = true });
 			}
-			return;
 		}
 	}
 
