@@ -8,7 +8,7 @@ namespace QuaneniaSoftware.Internal {
   /// <summary>
   /// Represents an implementation of a <see cref="IOutliningSource"/> for Xml.
   /// </summary>
-  internal partial class XmlOutliningSource : RangeOutliningSourceBase {
+  internal class XmlOutliningSource : RangeOutliningSourceBase {
     #region Private Property Backers...
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace QuaneniaSoftware.Internal {
 	/// <summary>
 	/// Provides an Xml content provider for the target attribute of an <see cref="IXmlContext"/>.
 	/// </summary>
-	internal partial class AttributeContentProvider : HtmlContentProviderBase {
+	internal class AttributeContentProvider : HtmlContentProviderBase {
 
 		/// <summary>
 		/// Read on every snippet build; TargetAttribute and TargetElement are both null-checked
