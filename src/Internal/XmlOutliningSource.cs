@@ -16,7 +16,7 @@ namespace QuaneniaSoftware.Internal {
     /// constructor.
     /// </summary>
     private static OutliningNodeDefinition elementDefinition;
-    private static OutliningNodeDefinition elementBodyDefinition;
+    private static OutliningNodeDefinition rootElementDefinition;
 
     #endregion
 
@@ -25,7 +25,7 @@ namespace QuaneniaSoftware.Internal {
     /// </summary>
     static XmlOutliningSource() {
       elementDefinition = new ElementOutliningNodeDefinition();
-      elementBodyDefinition = new RootOutliningNodeDefinition();
+      rootElementDefinition = new RootOutliningNodeDefinition();
     }
 
     /// <summary>
@@ -56,7 +56,7 @@ namespace QuaneniaSoftware.Internal {
               if ((element.StartOffset.HasValue) && (element.EndTag != null) && (element.EndTag.EndOffset.HasValue))
                 AddNode(
                   new TextRange(element.StartOffset.Value + 1 + (element.Name != null ? element.Name.Length : 0), element.EndTag.EndOffset.Value - 1),
-                  (level == 0) ? XmlOutliningSource.elementBodyDefinition : XmlOutliningSource.elementDefinition);
+                  (level == 0) ? XmlOutliningSource.rootElementDefinition : XmlOutliningSource.elementDefinition);
 
               // Now recurse
               foreach (IAstNode childAstNode in element.Content.Nodes)
