@@ -9,10 +9,9 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation {
 	public class XmlCodeBlockFinder : LLParseDataCodeBlockFinder {
 
 		/// <summary>
-		/// Must match the node id the XML parser gives element nodes; a mismatch makes every
-		/// element fall through to the base behaviour.
+		/// The node id the XML parser gives element nodes.
 		/// </summary>
-		private const int ElementNodeId = 15004;
+		private const int ElementNodeId = XmlAstNodeId.Element;
 
 		/// <inheritdoc />
 		protected override TextSnapshotRange GetSnapshotRange(TextSnapshotRange searchSnapshotRange, IAstNode astNode, TextSnapshotRange astNodeSnapshotRange) {
@@ -38,15 +37,15 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation {
 							}
 
 							if (element.HasAttributes) {
-								ElementAttribute elementAttribute1 = element.Attributes[0];
+								ElementAttribute firstAttribute = element.Attributes[0];
 								// The span runs from the first attribute's start to the last
 								// attribute's end; either offset missing skips this step.
-								ElementAttribute elementAttribute2 = element.Attributes[element.Attributes.Count - 1];
-								if ((elementAttribute1 != null) && (elementAttribute1.StartOffset != null)) {
-									if ((elementAttribute2 != null) && (elementAttribute2.EndOffset != null)) {
+								ElementAttribute lastAttribute = element.Attributes[element.Attributes.Count - 1];
+								if ((firstAttribute != null) && (firstAttribute.StartOffset != null)) {
+									if ((lastAttribute != null) && (lastAttribute.EndOffset != null)) {
 										// Normalizing keeps the range valid if the last attribute
 										// ends before the first one starts.
-										TextRange textRange = new TextRange(elementAttribute1.StartOffset.Value, elementAttribute2.EndOffset.Value).NormalizedTextRange;
+										TextRange textRange = new TextRange(firstAttribute.StartOffset.Value, lastAttribute.EndOffset.Value).NormalizedTextRange;
 										if (textRange.Contains(searchRange.TextRange)) {
 											// An already selected attribute span falls through to
 											// the base, which can return a larger block.
