@@ -227,12 +227,12 @@ public class XmlEndTagAutoCompleter : IXmlEndTagAutoCompleter
 		return (xmlContext.TargetElement != null);
 	}
 
-	private static bool IsMatchingEndTag(QuaneniaSoftware.Text.TextSnapshotRange snapshot, string targetTagName)
+	private static bool IsMatchingEndTag(QuaneniaSoftware.Text.TextSnapshotRange endTagSnapshotRange, string targetTagName)
 	{
 		// The range is "</name>", so text from index 2 with length minus 3 is the name without
 		// "</" and ">". For "</ab>" (length 5) that is "ab". Ranges of length 3 or less never
 		// match.
-		return (snapshot.AbsoluteLength > 3) && (snapshot.Text.Substring(2, snapshot.AbsoluteLength - 3).Trim() == targetTagName);
+		return (endTagSnapshotRange.AbsoluteLength > 3) && (endTagSnapshotRange.Text.Substring(2, endTagSnapshotRange.AbsoluteLength - 3).Trim() == targetTagName);
 	}
 
 	/// <summary>
