@@ -23,7 +23,7 @@ namespace QuaneniaSoftware.Internal {
 		/// <returns>The Html content snippet.</returns>
 		public override string GetHtmlSnippet() {
 			// Decorate text
-			return "<font color=\"" + HtmlContentProvider.GetCommentForegroundColor(this.GetStyleRegistry()).ToWebColor() +"\">" + SR.GetString((SRName.IntelliPromptPopupContentCDataSection)) + "</font>";
+			return "<font color=\"" + HtmlContentProvider.GetCommentForegroundColor(this.GetStyleRegistry()).ToWebColor() +"\">" + SR.GetString(SRName.IntelliPromptPopupContentCDataSection) + "</font>";
 		}
 	}
 
