@@ -96,7 +96,7 @@ namespace QuaneniaSoftware.Internal {
 		/// Initializes a new instance of the <see cref="ElementHierarchyContentProvider"/> class.
 		/// </summary>
 		/// <param name="highlightingStyleRegistry">An IHighlightingStyleRegistry instance providing color information.</param>
-		/// <param name="xmlSchemaResolver">An IXmlSchemaResolver instance for doucmentation lookup.</param>
+		/// <param name="xmlSchemaResolver">An IXmlSchemaResolver instance for documentation lookup.</param>
 		public ElementHierarchyContentProvider(IHighlightingStyleRegistry highlightingStyleRegistry, IXmlSchemaResolver xmlSchemaResolver) : base(highlightingStyleRegistry, xmlSchemaResolver) {
 		}
 

@@ -120,7 +120,7 @@ namespace QuaneniaSoftware.Text.Languages.Xml.Implementation {
     /// <param name="astNode">The <see cref="IAstNode"/> from which to collect navigable symbols.</param>
     /// <param name="elementHierarchy">A <see cref="List{Element}"/> providing a hierarchy of elements to constrain symbols collected to; or <see langword="null"/> to collect all symbols.</param>
     /// <param name="elementHierarchyLevel">The current index within the <paramref name="elementHierarchy"/>.</param>
-    /// <param name="elementHierarchyLength">The number of <see cref="Element"/> instances in the <paramref name="elementHierarchyLevel"/>.</param>
+    /// <param name="elementHierarchyLength">The number of <see cref="Element"/> instances in the <paramref name="elementHierarchy"/>.</param>
     private void AddNavigableSymbols(IList<INavigableSymbol> symbols, ITextSnapshot snapshot, IAstNode astNode, List<Element> elementHierarchy, int elementHierarchyLevel, int elementHierarchyLength) {
       // Only the compilation unit and element nodes have children walked here; other node kinds
       // add nothing.
