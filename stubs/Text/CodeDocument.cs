@@ -275,7 +275,6 @@ namespace QuaneniaSoftware.Text {
 		public int Index { get; }
 		public int StartOffset { get; }
 		public int EndOffset { get; }
-		public string Text { get { return snapshot.Text.Substring(StartOffset, EndOffset - StartOffset); } }
 
 		public int IndentAmount {
 			get {

@@ -7,14 +7,8 @@ namespace QuaneniaSoftware.Text {
 		int Offset { get; set; }
 		/// <summary>The length of the whole text.</summary>
 		int Length { get; }
-		/// <summary>True when <see cref="Offset"/> is at the end of the text.</summary>
-		bool IsAtEnd { get; }
 		/// <summary>The line and character of <see cref="Offset"/>.</summary>
 		TextPosition Position { get; }
-		/// <summary>The character <paramref name="distance"/> past <see cref="Offset"/>, or '\0' past the end.</summary>
-		char Peek(int distance = 0);
-		/// <summary>Returns the character at <see cref="Offset"/> and moves past it; '\0' at the end.</summary>
-		char Read();
 		/// <summary>Returns the text of a range of the buffer.</summary>
 		string GetSubstring(int offset, int length);
 	}

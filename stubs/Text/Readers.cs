@@ -109,20 +109,7 @@ namespace QuaneniaSoftware.Text {
 
 		public int Offset { get; set; }
 		public int Length { get { return snapshot.Length; } }
-		public bool IsAtEnd { get { return Offset >= snapshot.Length; } }
 		public TextPosition Position { get { return snapshot.OffsetToPosition(Offset); } }
-
-		public char Peek(int distance = 0) {
-			int index = Offset + distance;
-			return ((index >= 0) && (index < snapshot.Length)) ? snapshot.Text[index] : '\0';
-		}
-
-		public char Read() {
-			char ch = Peek();
-			if (Offset < snapshot.Length)
-				Offset++;
-			return ch;
-		}
 
 		public string GetSubstring(int offset, int length) {
 			return snapshot.Text.Substring(offset, length);

@@ -21,7 +21,7 @@ namespace QuaneniaSoftware.Text {
 	}
 
 	/// <summary>The kinds of text change.</summary>
-	public enum TextChangeTypes { Custom, Typing, Enter, AutoComplete, Paste, Delete }
+	public enum TextChangeTypes { Custom, Typing, Enter, AutoComplete }
 
 	/// <summary>How a range follows changes at its ends.</summary>
 	public enum TextRangeTrackingModes { Default }
@@ -71,7 +71,6 @@ namespace QuaneniaSoftware.Text {
 		int StartOffset { get; }
 		/// <summary>The offset of the line's end, before its line break.</summary>
 		int EndOffset { get; }
-		string Text { get; }
 		/// <summary>The width of the line's leading whitespace, a tab counted to the next tab stop of the document's TabSize.</summary>
 		int IndentAmount { get; }
 	}

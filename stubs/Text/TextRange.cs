@@ -7,20 +7,17 @@ namespace QuaneniaSoftware.Text {
 		public TextPosition(int line, int character) { Line = line; Character = character; }
 		public int Line { get; }
 		public int Character { get; }
-		public override string ToString() { return "(" + Line + "," + Character + ")"; }
 	}
 
 	/// <summary>A range of offsets; StartOffset may be past EndOffset until normalized.</summary>
 	public struct TextRange : IEquatable<TextRange> {
 		public TextRange(int startOffset, int endOffset) { StartOffset = startOffset; EndOffset = endOffset; }
-		public TextRange(int offset) : this(offset, offset) { }
 		public int StartOffset { get; }
 		public int EndOffset { get; }
 		public int Length { get { return EndOffset - StartOffset; } }
 		public int AbsoluteLength { get { return Math.Abs(Length); } }
 		public int FirstOffset { get { return Math.Min(StartOffset, EndOffset); } }
 		public int LastOffset { get { return Math.Max(StartOffset, EndOffset); } }
-		public bool IsNormalized { get { return StartOffset <= EndOffset; } }
 		public TextRange NormalizedTextRange { get { return new TextRange(FirstOffset, LastOffset); } }
 		public static TextRange FromSpan(int startOffset, int length) { return new TextRange(startOffset, startOffset + length); }
 		/// <summary>True when the offset lies in the range, its ends included.</summary>

@@ -12,7 +12,7 @@ namespace QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor {
 	using QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor.Outlining;
 
 	/// <summary>How a language indents a new line.</summary>
-	public enum IndentMode { None, Block, Smart }
+	public enum IndentMode { Smart }
 
 	/// <summary>A language service that gives the indent of a new line.</summary>
 	public interface IIndentProvider {
@@ -199,8 +199,6 @@ namespace QuaneniaSoftware.UI.WinForms.Controls.SyntaxEditor {
 					IIndentProvider indentProvider = (document.Language != null) ? document.Language.GetService<IIndentProvider>() : null;
 					if ((indentProvider != null) && (indentProvider.Mode == IndentMode.Smart))
 						amount = indentProvider.GetIndentAmount(new TextSnapshotOffset(snapshot, caretOffset), amount);
-					else if ((indentProvider != null) && (indentProvider.Mode == IndentMode.None))
-						amount = 0;
 					string indent = StringHelper.GetIndentText(document.AutoConvertTabsToSpaces, document.TabSize, amount);
 					document.ApplyChange(TextChangeTypes.Enter, caretOffset, 0, "\n" + indent, userOptions, this, "\n", null);
 				}
